@@ -53,8 +53,7 @@ namespace copydb
                 {
                     if ("database_default" != match.Groups[1].ToString().ToLower())
                     {
-                        MatchEvaluator matchEvaluator = (Match m) => "";
-                        newLine = re.Replace(newLine, matchEvaluator);
+                        newLine = re.Replace(newLine, (Match m) => "");
                     }
                 }
                 newLines.Add(newLine);
